@@ -26,7 +26,7 @@ namespace GooglePlayGames
 
 		public static void Activate()
 		{
-			Social.Active = new PlayGamesPlatform();
+			Social.Active = Social.Active as PlayGamesPlatform ?? new PlayGamesPlatform();
 		}
 
 		public ILocalUser localUser

@@ -17,11 +17,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool IsReady(string placementId)
-		{
-			return true;
-		}
-
 		public static void Show(string placementId, ShowOptions options)
 		{
 			Console.WriteLine("Ad: " + placementId + " (none shown; finished)");

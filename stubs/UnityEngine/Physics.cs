@@ -16,9 +16,7 @@ namespace UnityEngine
 			get
 			{
 				Bounds l = LocalBounds;
-				Vector3 s = Vector3.one;
-				for (Transform p = transform; p != null; p = p.parent)
-					s = Vector3.Scale(s, p.localScale);
+				Vector3 s = transform.lossyScale;
 				Quaternion r = transform.rotation;
 				Vector3 e = l.extents;
 				Vector3 a = r * new Vector3(e.x * s.x, 0f, 0f), b = r * new Vector3(0f, e.y * s.y, 0f), c = r * new Vector3(0f, 0f, e.z * s.z);
@@ -60,7 +58,6 @@ namespace UnityEngine
 			hitInfo.distance = near;
 			hitInfo.point = ray.origin + ray.direction * near;
 			hitInfo.normal = new Vector3(axis == 0 ? n : 0f, axis == 1 ? n : 0f, axis == 2 ? n : 0f);
-			hitInfo.collider = this;
 			return true;
 		}
 
@@ -159,7 +156,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public Vector3 normal;
 		public float distance;
-		public Collider collider;
 	}
 
 	public static class Physics
