@@ -70,6 +70,10 @@ namespace Tests
 			loading.HideLoading(b);
 			Assert.False(loading.IsLoading());
 			Assert.False(loading.imgBg.enabled);
+			loading.ShowLoading(a);
+			loading.ShowLoading(a);
+			loading.HideLoading(a);
+			Assert.True(loading.IsLoading());
 		}
 
 		[Fact]
