@@ -14,6 +14,9 @@ namespace Start
 	{
 		public static void Main()
 		{
+			// As a device does, the system language comes from the machine's (LANG=ko_KR.UTF-8 gives Korean).
+			if (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ko")
+				EngineHost.Language = SystemLanguage.Korean;
 			Scenes.Boot();
 			Console.WriteLine(Execute("show"));
 			string line;
@@ -22,7 +25,10 @@ namespace Start
 				if (line.Trim() == "quit")
 					break;
 				if (line.Trim().Length > 0)
+				{
+					Console.WriteLine("> " + line.Trim());
 					Console.WriteLine(Execute(line));
+				}
 			}
 		}
 
@@ -30,41 +36,40 @@ namespace Start
 		public static string Execute(string line)
 		{
 			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			string said = "> " + line.Trim() + "\n";
 			try
 			{
 				switch (words[0])
 				{
 					case "frames":
 						EngineHost.Frames(int.Parse(words[1]));
-						return said + "ran " + words[1] + " frames";
+						return "ran " + words[1] + " frames";
 					case "tilt":
 						EngineHost.Acceleration = new Vector3(Number(words[1]), Number(words[2]), Number(words[3]));
-						return said + "tilt " + EngineHost.Acceleration;
+						return "tilt " + EngineHost.Acceleration;
 					case "key":
 						EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 						EngineHost.Step();
-						return said + words[1] + " pressed";
+						return words[1] + " pressed";
 					case "drag":
 						Drag(Number(words[1]));
-						return said + "dragged " + words[1];
+						return "dragged " + words[1];
 					case "press":
-						return said + Press(words[1], words.Skip(2).ToArray());
+						return Press(words[1], words.Skip(2).ToArray());
 					case "dialog":
 						if (words[1] == "yes")
 							AndroidDialogAndToastBinding.PressPositive();
 						else
 							AndroidDialogAndToastBinding.PressNegative();
 						EngineHost.Step();
-						return said + "dialog " + words[1];
+						return "dialog " + words[1];
 					case "show":
-						return said + Show();
+						return Show();
 				}
-				return said + "unknown command";
+				return "unknown command";
 			}
 			catch (Exception e)
 			{
-				return said + "error: " + (e.InnerException ?? e).Message;
+				return "error: " + (e.InnerException ?? e).Message;
 			}
 		}
 
@@ -93,7 +98,7 @@ namespace Start
 			string[] parts = target.Split('.');
 			Type type = typeof(GameMain).Assembly.GetTypes().First(t => t.Name == parts[0]);
 			object obj = Target(type);
-			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 				.First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
 			object[] values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
 				? Enum.Parse(p.ParameterType, args[i])
@@ -132,6 +137,8 @@ namespace Start
 					sb.Append(" [" + b.name + "]");
 				foreach (Slider s in panel.GetComponentsInChildren<Slider>())
 					sb.Append(" " + s.name + "=" + s.value.ToString("0.##", CultureInfo.InvariantCulture));
+				foreach (Image i in panel.GetComponentsInChildren<Image>().Where(i => i.enabled && i.sprite != null))
+					sb.Append(" " + i.name + "=" + i.sprite.name);
 				sb.Append("\n");
 			}
 			sb.Append("spinner: " + (gm.uiLoading.IsLoading() ? "up" : "off") + "\n");

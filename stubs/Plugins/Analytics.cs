@@ -4,11 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult
-	{
-		Ok
-	}
-
 	public static class Analytics
 	{
 		public static readonly List<(string name, IDictionary<string, object> data)> Events = new List<(string, IDictionary<string, object>)>();
@@ -18,11 +13,10 @@ namespace UnityEngine.Analytics
 			EngineHost.Resetting += () => Events.Clear();
 		}
 
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			Events.Add((customEventName, eventData));
 			Console.WriteLine("Analytics: " + customEventName + " " + string.Join(", ", eventData));
-			return AnalyticsResult.Ok;
 		}
 	}
 }

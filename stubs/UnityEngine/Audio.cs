@@ -3,16 +3,10 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get; private set; }
+		public float length { get; }
 
 		internal AudioClip()
 		{
-		}
-
-		public AudioClip(string name, float length)
-		{
-			this.name = name;
-			this.length = length;
 		}
 	}
 

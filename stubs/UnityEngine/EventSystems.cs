@@ -17,12 +17,7 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public GameObject currentSelectedGameObject { get; private set; }
-
-		public void SetSelectedGameObject(GameObject selected)
-		{
-			currentSelectedGameObject = selected;
-		}
+		public GameObject currentSelectedGameObject { get; }
 
 		void Awake()
 		{

@@ -7,18 +7,12 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
-		Return,
 		Escape,
-		Space,
-		Mouse0,
 	}
 
 	public enum SystemLanguage
 	{
-		Chinese,
 		English,
-		Japanese,
 		Korean,
 	}
 
@@ -95,8 +89,8 @@ namespace UnityEngine
 	{
 		public static string DataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FallingData");
 		public static Vector3 Acceleration { get { return Services.acceleration; } set { Services.acceleration = value; } }
-		public static int ScreenWidth { get { return Services.width; } set { Services.width = value; } }
-		public static int ScreenHeight { get { return Services.height; } set { Services.height = value; } }
+		public static int ScreenWidth { get { return Services.width; } }
+		public static int ScreenHeight { get { return Services.height; } }
 		public static SystemLanguage Language { get { return Services.language; } set { Services.language = value; } }
 		public static string DeviceName { get { return Services.device; } set { Services.device = value; } }
 		public static bool IsDebugBuild { get { return Services.debug; } set { Services.debug = value; } }

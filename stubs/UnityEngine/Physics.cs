@@ -69,10 +69,9 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
+		internal override Bounds LocalBounds { get { return new Bounds(Vector3.zero, size); } }
 	}
 
 	public class MeshCollider : Collider
@@ -132,12 +131,11 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public bool useGravity = true;
-		public float mass = 1f;
 		public RigidbodyConstraints constraints;
 
 		public void AddForce(Vector3 force)
 		{
-			velocity += force / mass * Time.deltaTime;
+			velocity += force * Time.deltaTime;
 		}
 
 		public void AddTorque(Vector3 torque)

@@ -51,12 +51,6 @@ namespace UnityEngine
 			return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			string v = Get(key, 'f');
-			return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return Get(key, 's') ?? defaultValue;
@@ -65,11 +59,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value)
 		{
 			Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, 'f', value.ToString(CultureInfo.InvariantCulture));
 		}
 
 		public static void SetString(string key, string value)
@@ -94,7 +83,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
 		}

@@ -7,10 +7,7 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		SolidColor = 2,
-		Color = 2,
-		Depth = 3,
-		Nothing = 4
+		Color = 2
 	}
 
 	public class Camera : Behaviour
@@ -22,17 +19,6 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		public int cullingMask = -1;
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in FindObjectsOfType<Camera>())
-					if (c.enabled && c.gameObject.tag == "MainCamera")
-						return c;
-				return null;
-			}
-		}
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 

@@ -9,13 +9,11 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
-		public byte[] bytes { get; private set; }
 
 		internal TextAsset(string name, string file)
 		{
 			this.name = name;
 			text = File.ReadAllText(file);
-			bytes = File.ReadAllBytes(file);
 		}
 	}
 

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's API (UnityEngine.UI): UI components holding their values. Not the engine; no drawing.
-using System;
-
 namespace UnityEngine.UI
 {
 	public class Graphic : MonoBehaviour
@@ -26,33 +24,11 @@ namespace UnityEngine.UI
 
 	public class Button : MonoBehaviour
 	{
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-		public class ButtonClickedEvent
-		{
-			event Action listeners;
-
-			public void AddListener(Action call)
-			{
-				listeners += call;
-			}
-
-			public void Invoke()
-			{
-				listeners?.Invoke();
-			}
-		}
 	}
 
 	public class Slider : MonoBehaviour
 	{
-		float min, max = 1f, current;
-
-		public float minValue
-		{
-			get { return min; }
-			set { min = value; this.value = current; }
-		}
+		float max = 1f, current;
 
 		public float maxValue
 		{
@@ -63,7 +39,7 @@ namespace UnityEngine.UI
 		public float value
 		{
 			get { return current; }
-			set { current = Mathf.Clamp(value, min, max); }
+			set { current = Mathf.Clamp(value, 0f, max); }
 		}
 	}
 }
