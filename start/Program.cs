@@ -114,10 +114,7 @@ namespace Start
 				if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Polo.Singleton<>))
 					return t.GetProperty("Instance").GetValue(null);
 			}
-			Component c;
-			if (Scenes.Built.TryGetValue(type, out c) && c != null)
-				return c;
-			return typeof(UnityEngine.Object).GetMethod("FindObjectOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null);
+			return Scenes.Built[type];
 		}
 
 		/// <summary>What the screen holds.</summary>

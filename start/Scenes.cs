@@ -16,7 +16,6 @@ namespace Start
 
 		public static void Register()
 		{
-			Built.Clear();
 			for (CharKey key = 0; key < CharKey.CHAR_KEY_MAX; key++)
 			{
 				CharKey k = key;
