@@ -175,10 +175,11 @@ namespace Tests
 		{
 			byte[] salt = Encoding.UTF8.GetBytes("salt-of-16-bytes"), iv = new byte[16];
 			byte[] key = Rfc2898DeriveBytes.Pbkdf2("pass", salt, 1000, HashAlgorithmName.SHA1, 32);
-			byte[] cipher;
+			string text = "{\"name\":\"상자\",\"text\":\"떨어지는 캐릭터\",\"score\":12}";
+			byte[] plain = Encoding.UTF8.GetBytes(text), cipher;
 			using (Aes aes = Aes.Create())
-				cipher = aes.CreateEncryptor(key, iv).TransformFinalBlock(Encoding.UTF8.GetBytes("{\"a\":1}"), 0, 7);
-			Assert.Equal("{\"a\":1}", new GDECrypto { Pass = "pass", Salt = salt, IV = iv }.Decrypt(cipher));
+				cipher = aes.CreateEncryptor(key, iv).TransformFinalBlock(plain, 0, plain.Length);
+			Assert.Equal(text, new GDECrypto { Pass = "pass", Salt = salt, IV = iv }.Decrypt(cipher));
 			Assert.Equal("", new GDECrypto { Pass = "wrong", Salt = salt, IV = iv }.Decrypt(cipher));
 		}
 

@@ -53,7 +53,7 @@ namespace GameDataEditor
                     using (ICryptoTransform decryptor = rijndaelManaged.CreateDecryptor(keyBytes, IV)) {
                         using (MemoryStream memoryStream = new MemoryStream(cipherTextBytes)) {
                             using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read)) {
-                                int count = cryptoStream.Read(bytes, 0, bytes.Length);
+                                int count = cryptoStream.ReadAtLeast(bytes, bytes.Length, false);
                                 text = Encoding.UTF8.GetString(bytes, 0, count);
                             }
                         }
