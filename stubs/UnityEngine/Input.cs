@@ -87,7 +87,7 @@ namespace UnityEngine
 
 	public static partial class EngineHost
 	{
-		public static string DataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FallingData");
+		public static string DataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "FallingData");
 		public static Vector3 Acceleration { get { return Services.acceleration; } set { Services.acceleration = value; } }
 		public static int ScreenWidth { get { return Services.width; } }
 		public static int ScreenHeight { get { return Services.height; } }
