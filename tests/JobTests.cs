@@ -49,6 +49,10 @@ namespace Tests
 			int depth = -(int)Main.CurPlayer.transform.position.y;
 			Assert.True(depth > 50);
 			Assert.Equal("Score " + depth, Main.txtScore.text);
+			Main.uiInGame.HideUI();
+			Run("press GameMain.OnButtonPlayGame");
+			Run("frames 70");
+			Assert.True(Main.uiInGame.gameObject.activeSelf);
 		}
 
 		[Fact]
@@ -145,6 +149,12 @@ namespace Tests
 			Assert.NotNull(Util.FindChild(Main.CurPlayer.transform, "DummyBallons").GetChild(0));
 			MeshRenderer faded = Object.FindObjectsOfType<BlockInfo>().SelectMany(b => b.GetComponentsInChildren<MeshRenderer>()).First();
 			Assert.True(faded.material.color.a < 1f);
+			Run("press GameMain.OnButtonPlayGame");
+			Run("frames 60");
+			float top = Main.CurPlayer.transform.position.y - (22.9f + 5f * 0.5f) / 60f - 0.1f;
+			Block(new Vector3(0.51f, top - 0.5f, 0f), Vector3.one);
+			Assert.True(RunUntil(() => Player.IsDeath || !Player.IsControl, 10));
+			Assert.True(Player.IsDeath);
 		}
 
 		[Fact]
@@ -157,10 +167,16 @@ namespace Tests
 			Assert.Equal(27, Object.FindObjectsOfType<SkinnedMeshRenderer>().Count(r => r.gameObject.layer == LayerMask.NameToLayer("CharacterSelect")));
 			Assert.Equal("Smart Penguin", ui.txtCharName.text);
 			Assert.True(ui.btPlay.gameObject.activeSelf);
+			Transform cam = Object.FindObjectsOfType<UnityEngine.Camera>().First(c => c.name.StartsWith("Scroller_Camera")).transform;
 			Run("drag -300");
+			Assert.InRange(cam.position.x, 1f, 1.5f);
 			Run("frames 60");
 			Assert.NotEqual("Smart Penguin", ui.txtCharName.text);
 			Assert.Equal(1, new[] { ui.btPlay, ui.btBuy, ui.btLock }.Count(b => b.gameObject.activeSelf));
+			Run("key Escape");
+			Run("press GameMain.OnButtonCharacter");
+			Run("frames 70");
+			Assert.True(ui.gameObject.activeSelf);
 			Run("key Escape");
 			Run("frames 70");
 			Assert.False(ui.gameObject.activeSelf);
@@ -272,6 +288,10 @@ namespace Tests
 			Run("press UIQuit.ShowUI");
 			Run("frames 70");
 			Run("press UIQuit.OnButtonQuitNo");
+			Run("press UIQuit.ShowUI");
+			Run("frames 70");
+			Assert.True(Main.uiQuit.gameObject.activeSelf);
+			Run("press UIQuit.OnButtonQuitNo");
 			Run("frames 70");
 			Assert.False(Main.uiQuit.gameObject.activeSelf);
 			Run("key Escape");
@@ -289,6 +309,10 @@ namespace Tests
 			Run("press UIPromo.OnButtonFreePlay");
 			Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("CheesyStreet"));
 			Assert.Equal(1, PlayerPrefs.GetInt("Option0_isCrossPromoCheesy"));
+			Run("press UIPromo.ShowJumpu");
+			Run("frames 70");
+			Assert.True(Main.uiPromo.gameObject.activeSelf);
+			Run("press UIPromo.OnButtonCancel");
 			Run("frames 70");
 			Assert.False(Main.uiPromo.gameObject.activeSelf);
 			Assert.True(Main.uiResult.gameObject.activeSelf);

@@ -91,6 +91,10 @@ namespace Tests
 			bgm.RestoreFeverBGM();
 			EngineHost.Frames(70);
 			Assert.Contains("music: BGM/result (muted)\n", Start.Program.Show());
+			bgm.Stop();
+			bgm.Play(SoundBGM.BGMList.OUTGAME);
+			EngineHost.Frames(2);
+			Assert.Contains("music: BGM/result (muted)\n", Start.Program.Show());
 		}
 
 		[Fact]

@@ -87,7 +87,7 @@ namespace Falling
 				if(Singleton<GameData>.Instance.optionData.bestScore < value) {
 					Singleton<GameData>.Instance.optionData.bestScore = value;
 				}
-				txtBestScore.text = value.ToString();
+				txtBestScore.text = Singleton<GameData>.Instance.optionData.bestScore.ToString();
 			}
 			get {
 				return Singleton<GameData>.Instance.optionData.bestScore;

@@ -236,13 +236,6 @@ namespace Falling
 
 		public void PushToPool (GameObject obj)
 		{
-			// The phase block has no BlockInfo and is never pooled; it is only hidden.
-			if (obj == this.phaseBlock)
-			{
-				this.phaseBlock.SetActive (false);
-				return;
-			}
-
 			BlockInfo bi = obj.GetComponent<BlockInfo>();
 
 			var renderers = obj.GetComponentsInChildren<MeshRenderer>();
@@ -256,6 +249,13 @@ namespace Falling
 					c.a = 1f;
 					renderers[i].materials[j].color = c;
 				}
+			}
+
+			// The phase block has no BlockInfo and is never pooled; it is only hidden.
+			if (obj == this.phaseBlock)
+			{
+				this.phaseBlock.SetActive (false);
+				return;
 			}
 
 			obj.SetActive(false);

@@ -62,6 +62,7 @@ namespace Falling
 		public void Stop()
 		{
 			Polo.Singleton<Polo.Sound>.Instance.StopLoop(this.loopKey, 0f);
+			this.curBGM = BGMList.NONE;
 		}
 
 		private bool isOverlapFever = false;

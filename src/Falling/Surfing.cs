@@ -310,7 +310,7 @@ namespace Falling
 				{
 					hit = new RaycastHit();
 					hit.point = col.ClosestPointOnBounds( transform.position );
-					hit.normal = (hit.point - transform.position).normalized;
+					hit.normal = (transform.position - hit.point).normalized;
 				}
 
 				effCrash.transform.position = hit.point;
@@ -436,8 +436,8 @@ namespace Falling
 
 		private void OnDeath(Vector3 crashDir)
 		{
-			// Only the first fatal hit counts, and Init sets IsOn back to true for the next run.
-			if (IsOn == false)
+			// Only the first fatal hit counts, and Init clears IsDeath for the next run.
+			if (IsOn == false || IsDeath)
 				return;
 
 			Vector3 force = (crashDir + new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 2f), UnityEngine.Random.Range(0f, 1f))) * UnityEngine.Random.Range(150f, 250f);
@@ -583,8 +583,12 @@ namespace Falling
 			yield return new WaitForSeconds(1.2f);
 			if (IsDeath == true || saveCrashID != currentCrashID)
 			{
-				isStopRotate = false;
-				isCrash = false;
+				// An older stun leaves the flags to the crash that replaced it.
+				if (saveCrashID == currentCrashID)
+				{
+					isStopRotate = false;
+					isCrash = false;
+				}
 
 				yield break;
 			}
@@ -600,8 +604,11 @@ namespace Falling
 
 				if (IsDeath == true || saveCrashID != currentCrashID)
 				{
-					isStopRotate = false;
-					isCrash = false;
+					if (saveCrashID == currentCrashID)
+					{
+						isStopRotate = false;
+						isCrash = false;
+					}
 
 					yield break;
 				}

@@ -82,6 +82,8 @@ namespace Falling
 			if(isShow) return;
 
 			isShow = true;
+			// A hide still waiting for its animation must not switch the screen off again.
+			StopAllCoroutines();
 			gameObject.SetActive(true);
 
 			Singleton<GameMain>.Instance.CurSurfing.IsControl = false;
@@ -110,8 +112,8 @@ namespace Falling
 			// once the panel is in place.
 			LoadChars();
 			scr.Create(myCharObjs, 2.0f, 65.0f, 0.015f, "SFX/select_ch", "CharacterSelect", Util.ToColor(56, 56, 56, 255), "UI/new", icons, new Vector3(0.0f, -0.5f, 0.0f), rotates, 6.0f, CHAR_WIDE, 1);
-			// A handler is added on every show and never removed, so each later show adds one more
-			// call per selection change.
+			// Removed first so the handler is added once however often the screen is shown.
+			scr.charChangedCallback -= OnChangeSelected;
 			scr.charChangedCallback += OnChangeSelected;
 			// The scroller index is set straight from the CharKey value, which holds only while
 			// myChars keeps the enum order with no skipped entry ahead of it.
@@ -252,9 +254,10 @@ namespace Falling
 
 			for(int i = 0; i < myChars.Length; i++) {
 				GameObject go = Singleton<Resource>.Instance.LoadInstance<GameObject>("Char/" + myChars[i].key);
-				// A missing asset is only logged; the next line still dereferences go and throws.
+				// A missing asset is logged and an empty object stands in for the model.
 				if(go == null) {
 					Logger.LogError("Char Object not found : " + myChars[i].key);
+					go = new GameObject("Char/" + myChars[i].key);
 				}
 				// Characters sit CHAR_WIDE apart along x; index 3 lands at x = 120.
 				go.transform.position = new Vector3(i * CHAR_WIDE, 0.0f, 0.0f);
@@ -311,6 +314,7 @@ namespace Falling
 					}
 					else {
 						meshRenders[j].material.shader = Singleton<GameMain>.Instance.charNormal;
+						meshRenders[j].material.color = Color.white;
 					}
 				}
 				
@@ -322,8 +326,6 @@ namespace Falling
 					}
 					else {
 						skinRenders[j].material.shader = Singleton<GameMain>.Instance.charNormal;
-						// Skinned meshes are reset to white when owned, but plain meshes keep
-						// whatever colour they had.
 						skinRenders[j].material.color = Color.white;
 					}
 				}

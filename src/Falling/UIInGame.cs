@@ -32,6 +32,8 @@ namespace Falling
 		public void ShowUI()
 		{
 			if(isShow) return;
+			// A hide still waiting for its animation must not switch the overlay off again.
+			StopAllCoroutines();
 			gameObject.SetActive(true);
 			Singleton<GameMain>.Instance.txtDogDrip.enabled = true;
 

@@ -52,6 +52,8 @@ namespace Falling
 		protected void ShowUI()
 		{
 			if(isShow) return;
+			// A hide still waiting for its animation must not switch the popup off again.
+			StopAllCoroutines();
 			gameObject.SetActive(true);
 			isShow = true;
 			

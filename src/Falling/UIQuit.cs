@@ -28,6 +28,8 @@ namespace Falling
 		{
 			if(isShow) return;
 			isShow = true;
+			// A hide still waiting for its animation must not switch the dialog off again.
+			StopAllCoroutines();
 			gameObject.SetActive(true);
 			
 			if(animation.GetClip(aniShow.name) == null)

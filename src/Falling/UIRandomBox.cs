@@ -102,10 +102,11 @@ namespace Falling
 
 			CharKey rndCharKey = GetRandomKey();
 			GameObject go = Singleton<Resource>.Instance.LoadInstance<GameObject>("Char/" + rndCharKey);
-			// A missing asset is only logged; the next line still dereferences go.
+			// A missing asset is logged and an empty object stands in for the model.
 			if(go == null)
 			{
 				Logger.LogError("Char Object not found : " + rndCharKey);
+				go = new GameObject("Char/" + rndCharKey);
 			}
 			go.transform.parent = charDummy;
 			go.transform.localPosition = Vector3.zero;
