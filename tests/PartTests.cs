@@ -122,10 +122,15 @@ namespace Tests
 			Transform nub = new GameObject("nub").transform;
 			nub.parent = head;
 			nub.localPosition = Vector3.forward;
+			Transform tail = new GameObject("tail").transform;
+			tail.parent = root.transform;
+			tail.localPosition = Vector3.up;
 			HeadLook look = root.AddComponent<HeadLook>();
 			look.headNub = nub;
 			look.target = new Vector3(10f, 1f, 0f);
-			look.segments = new[] { new BendingSegment { firstTransform = neck, lastTransform = head, maxBendingAngleH = 30f, maxBendingAngleV = 30f, maxBendingAngleV_UP = 30f, responsiveness = 5f, bendingMultiplier = 1f, maxAngleDifference = 180f } };
+			// A segment held at rest ahead of the head's must not stop the head from bending.
+			look.segments = new[] { new BendingSegment { firstTransform = tail, lastTransform = tail, responsiveness = 5f, bendingMultiplier = 1f },
+				new BendingSegment { firstTransform = neck, lastTransform = head, maxBendingAngleH = 30f, maxBendingAngleV = 30f, maxBendingAngleV_UP = 30f, responsiveness = 5f, bendingMultiplier = 1f, maxAngleDifference = 180f } };
 			for (int i = 0; i < 300; i++)
 			{
 				neck.localRotation = head.localRotation = Quaternion.identity;
@@ -158,10 +163,12 @@ namespace Tests
 		public void FrustumCullingOffGrowsMeshBounds()
 		{
 			GameObject go = new GameObject("mesh");
+			go.transform.position = new Vector3(1000f, 0f, 0f);
 			MeshFilter filter = go.AddComponent<MeshFilter>();
 			go.AddComponent<IgnoreFrustumCulling>();
 			EngineHost.Step();
 			Assert.Equal(Vector3.one * 500f, filter.mesh.bounds.size);
+			Assert.Equal(Vector3.zero, filter.mesh.bounds.center);
 		}
 
 		[Fact]

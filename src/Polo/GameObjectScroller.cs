@@ -266,9 +266,9 @@ namespace Polo
 					// Current Object Changed?
 					if (CurrentIdx != i)
 					{
-						// Crossing into a new slot snaps the camera to that element's centre
-						// through the CurrentIdx setter.
-						CurrentIdx = i;
+						// Crossing into a new slot only changes the index; the camera keeps sliding
+						// and eases toward the centre below.
+						curIdx = i;
 	
 						// Pass one frame.
 						if (soundTime + 0.075f < Time.time)

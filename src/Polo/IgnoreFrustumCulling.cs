@@ -15,7 +15,7 @@ namespace Polo
 			Mesh baseMesh = this.GetComponent<MeshFilter>().mesh;
 			// Reading mesh gives this renderer its own copy. The bounds become a 500-unit cube so
 			// the renderer is seldom frustum-culled.
-			baseMesh.bounds = new Bounds(transform.position + adjustCenter, Vector3.one * meshBoundsSize);
+			baseMesh.bounds = new Bounds(adjustCenter, Vector3.one * meshBoundsSize);
 		}
 	}
 }

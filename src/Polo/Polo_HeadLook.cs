@@ -262,12 +262,12 @@ namespace Polo
 					   (Mathf.Abs(currentBendSegment.angleH) < 0.001f && 
 					    Mathf.Abs(currentBendSegment.angleV) < 0.001f))
 					{
-						return;
+						continue;
 					}
 
 					// When the raw horizontal angle is beyond 160 and its sign differs from the
-					// current one, the current angle is kept.
-					if(Mathf.Abs(currentBendSegment.angleH) / currentBendSegment.angleH != Mathf.Abs(tarAngleH) / tarAngleH && Mathf.Abs(_tarAngleH) > 160)
+					// current one, the current angle is kept; at rest there is no current sign.
+					if(currentBendSegment.angleH != 0 && Mathf.Abs(currentBendSegment.angleH) / currentBendSegment.angleH != Mathf.Abs(tarAngleH) / tarAngleH && Mathf.Abs(_tarAngleH) > 160)
 						tarAngleH = currentBendSegment.angleH;
 
 					// Once settled, target changes under 5 degrees apply at once instead of
