@@ -211,9 +211,9 @@ namespace Falling
 			(Social.Active as GooglePlayGames.PlayGamesPlatform).SignOut ();
 		}
 
-		public static void ReportProgress(string achievementID, Callback callback, double ReportProgress = 100.0 )
+		public static void ReportProgress(string achievementID, Callback callback, double progress = 100.0 )
 		{
-			Social.ReportProgress( achievementID, ReportProgress,  (bool success) => {
+			Social.ReportProgress( achievementID, progress,  (bool success) => {
 				if (callback != null) {
 					callback( success );
 				}

@@ -66,7 +66,7 @@ namespace Falling
 		}
 
 		private bool isOverlapFever = false;
-		private string overlapLookKey = string.Empty;
+		private string overlapLoopKey = string.Empty;
 		private AudioClip overlapClip = null;
 		private BGMList originBGM = BGMList.NONE;
 
@@ -83,7 +83,7 @@ namespace Falling
 			this.overlapClip = this.clipFever;
 			this.originBGM = this.curBGM;
 			Polo.Singleton<Polo.Sound>.Instance.StopLoop (this.loopKey, 1f);
-			this.overlapLookKey = Polo.Singleton<Polo.Sound>.Instance.PlayLoop (this.clipFever, 1f, 0.01f);
+			this.overlapLoopKey = Polo.Singleton<Polo.Sound>.Instance.PlayLoop (this.clipFever, 1f, 0.01f);
 		}
 		public void RestoreFeverBGM()
 		{
@@ -91,7 +91,7 @@ namespace Falling
 				return;
 			this.isOverlapFever = false;
 
-			Polo.Singleton<Polo.Sound>.Instance.StopLoop (this.overlapLookKey, 1f);
+			Polo.Singleton<Polo.Sound>.Instance.StopLoop (this.overlapLoopKey, 1f);
 			// Starts the remembered track from the beginning under a new loop key rather than
 			// resuming where it stopped.
 			this.loopKey = Polo.Singleton<Polo.Sound>.Instance.PlayLoop (this.GetClip (this.originBGM), 1f, 0.01f);

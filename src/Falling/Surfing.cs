@@ -303,10 +303,10 @@ namespace Falling
 				ray.direction = (transform.position - lastPos).normalized;
 
 				RaycastHit hit;
-				float tempd = Vector3.Distance(lastPos, transform.position) + 1f;
-				Debug.DrawRay(lastPos, ray.direction * tempd, Color.green, 10f);
+				float rayLength = Vector3.Distance(lastPos, transform.position) + 1f;
+				Debug.DrawRay(lastPos, ray.direction * rayLength, Color.green, 10f);
 
-				if (!col.Raycast(ray, out hit, tempd))
+				if (!col.Raycast(ray, out hit, rayLength))
 				{
 					hit = new RaycastHit();
 					hit.point = col.ClosestPointOnBounds( transform.position );

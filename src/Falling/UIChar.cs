@@ -44,7 +44,7 @@ namespace Falling
 		protected	bool[]						rotates;
 		protected	bool[]						icons;
 		protected	UnityEngine.Camera			charCam;
-		protected	AudioClip					ch;
+		protected	AudioClip					clipSelect;
 		protected	float						slideSpeed;
 		protected	float						soundTime;
 		protected	float						peakDist = 0.0f;
@@ -203,7 +203,7 @@ namespace Falling
 
 		protected void MakeCharSelectScene()
 		{
-			ch = Singleton<Resource>.Instance.Load<AudioClip>("SFX/select_ch");
+			clipSelect = Singleton<Resource>.Instance.Load<AudioClip>("SFX/select_ch");
 
 			// Pushes the next allowed check 60 seconds ahead, only when the previous window has
 			// passed.

@@ -17,22 +17,22 @@ namespace Falling
 		
 		private List<object> curLoadingObject = new List<object>();
 		
-		public void ShowLoading(object pm)
+		public void ShowLoading(object caller)
 		{
-			if(pm != null)
+			if(caller != null)
 			{
 				// The same object added twice has to be removed twice before the spinner hides.
-				curLoadingObject.Add(pm);
+				curLoadingObject.Add(caller);
 				imgBg.enabled = true;
 				imgIcon.enabled = true;
 			}
 		}
 		
-		public void HideLoading(object pm)
+		public void HideLoading(object caller)
 		{
-			if(pm != null)
+			if(caller != null)
 			{
-				curLoadingObject.Remove(pm);
+				curLoadingObject.Remove(caller);
 				if(curLoadingObject.Count < 1)
 				{
 					imgBg.enabled = false;

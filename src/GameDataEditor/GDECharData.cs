@@ -9,7 +9,7 @@ public class GDECharData : IGDEData
 {
 	public GDECharData()
 	{
-		ox = string.Empty;
+		recordKey = string.Empty;
 	}
 
 	private static string keyKey  = "key";
@@ -87,7 +87,7 @@ public class GDECharData : IGDEData
             if( _isKeep != value )
             {
                 _isKeep = value;
-                GDEDataManager.SetBool(ox + "_" + isKeepKey, _isKeep);
+                GDEDataManager.SetBool(recordKey + "_" + isKeepKey, _isKeep);
             }
 		}
 	}
@@ -104,7 +104,7 @@ public class GDECharData : IGDEData
             if( _isNew != value )
             {
                 _isNew = value;
-                GDEDataManager.SetBool(ox + "_" + isNewKey, _isNew);
+                GDEDataManager.SetBool(recordKey + "_" + isNewKey, _isNew);
             }
 		}
 	}
@@ -113,7 +113,7 @@ public class GDECharData : IGDEData
 
 	public override void LoadFromDict( string dataKey, System.Collections.Generic.Dictionary<string, System.Object> dict) 
 	{
-		ox = dataKey;
+		recordKey = dataKey;
 		if (dict == null) 
 		{
 			LoadFromSavedData (dataKey);
@@ -137,9 +137,9 @@ public class GDECharData : IGDEData
 	/// </summary>
 	public override void LoadFromSavedData(string dataKey)
 	{
-		ox = dataKey;
-		_isKeep = GDEDataManager.GetBool(ox + "_" + isKeepKey, _isKeep);
-		_isNew = GDEDataManager.GetBool(ox + "_" + isNewKey, _isNew);
+		recordKey = dataKey;
+		_isKeep = GDEDataManager.GetBool(recordKey + "_" + isKeepKey, _isKeep);
+		_isNew = GDEDataManager.GetBool(recordKey + "_" + isNewKey, _isNew);
 	}
 }
 }

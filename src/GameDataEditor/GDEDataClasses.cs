@@ -8,16 +8,16 @@ using UnityEngine;
 namespace GameDataEditor
 {
     /// <summary>
-    /// Base of every generated record. ox holds the record key, and every saved name is built from
-    /// it.
+    /// Base of every generated record. recordKey holds the record's key, and every saved name is
+    /// built from it.
     /// </summary>
     public abstract class IGDEData
     {
-        protected string ox;
+        protected string recordKey;
         public string Key
         {
-            get { return ox; }
-            private set { ox = value; }
+            get { return recordKey; }
+            private set { recordKey = value; }
         }
         public abstract void LoadFromDict(string key, Dictionary<string, object> dict);
         public abstract void LoadFromSavedData(string key);

@@ -7,7 +7,7 @@ public class GDEDogDripData : IGDEData
 {
 	public GDEDogDripData()
 	{
-		ox = string.Empty;
+		recordKey = string.Empty;
 	}
 
 	private static string KoreanKey  = "Korean";
@@ -25,7 +25,7 @@ public class GDEDogDripData : IGDEData
 
 	public override void LoadFromDict( string dataKey, System.Collections.Generic.Dictionary<string, System.Object> dict) 
 	{
-		ox = dataKey;
+		recordKey = dataKey;
 		if (dict == null) 
 		{
 			return;
@@ -36,7 +36,7 @@ public class GDEDogDripData : IGDEData
 
 	public override void LoadFromSavedData(string dataKey)
 	{
-		ox = dataKey;
+		recordKey = dataKey;
 	}
 }
 }

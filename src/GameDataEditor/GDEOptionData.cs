@@ -9,7 +9,7 @@ public class GDEOptionData : IGDEData
 {
 	public GDEOptionData()
 	{
-		ox = string.Empty;
+		recordKey = string.Empty;
 	}
 	/// <summary>
 	/// The parameterless constructor leaves the key empty, so saved names would start with "_"
@@ -17,7 +17,7 @@ public class GDEOptionData : IGDEData
 	/// </summary>
 	public GDEOptionData(string key)
 	{
-		ox = key;
+		recordKey = key;
 	}
 
 	private static string isCampaignKey  = "isCampaign";
@@ -48,7 +48,7 @@ public class GDEOptionData : IGDEData
             if( _isCampaign != value )
             {
                 _isCampaign = value;
-                GDEDataManager.SetBool(ox + "_" + isCampaignKey, _isCampaign);
+                GDEDataManager.SetBool(recordKey + "_" + isCampaignKey, _isCampaign);
             }
 		}
 	}
@@ -65,7 +65,7 @@ public class GDEOptionData : IGDEData
             if( _isMute != value )
             {
                 _isMute = value;
-                GDEDataManager.SetBool(ox + "_" + isMuteKey, _isMute);
+                GDEDataManager.SetBool(recordKey + "_" + isMuteKey, _isMute);
             }
 		}
 	}
@@ -82,7 +82,7 @@ public class GDEOptionData : IGDEData
             if( _isWriteReview != value )
             {
                 _isWriteReview = value;
-                GDEDataManager.SetBool(ox + "_" + isWriteReviewKey, _isWriteReview);
+                GDEDataManager.SetBool(recordKey + "_" + isWriteReviewKey, _isWriteReview);
             }
 		}
 	}
@@ -99,7 +99,7 @@ public class GDEOptionData : IGDEData
             if( _isCrossPromoJumpu != value )
             {
                 _isCrossPromoJumpu = value;
-                GDEDataManager.SetBool(ox + "_" + isCrossPromoJumpuKey, _isCrossPromoJumpu);
+                GDEDataManager.SetBool(recordKey + "_" + isCrossPromoJumpuKey, _isCrossPromoJumpu);
             }
 		}
 	}
@@ -116,7 +116,7 @@ public class GDEOptionData : IGDEData
             if( _isCrossPromoCheesy != value )
             {
                 _isCrossPromoCheesy = value;
-                GDEDataManager.SetBool(ox + "_" + isCrossPromoCheesyKey, _isCrossPromoCheesy);
+                GDEDataManager.SetBool(recordKey + "_" + isCrossPromoCheesyKey, _isCrossPromoCheesy);
             }
 		}
 	}
@@ -133,7 +133,7 @@ public class GDEOptionData : IGDEData
             if( _beginnerProgress != value )
             {
                 _beginnerProgress = value;
-                GDEDataManager.SetInt(ox + "_" + beginnerProgressKey, _beginnerProgress);
+                GDEDataManager.SetInt(recordKey + "_" + beginnerProgressKey, _beginnerProgress);
             }
 		}
 	}
@@ -150,7 +150,7 @@ public class GDEOptionData : IGDEData
             if( _bestScore != value )
             {
                 _bestScore = value;
-                GDEDataManager.SetInt(ox + "_" + bestScoreKey, _bestScore);
+                GDEDataManager.SetInt(recordKey + "_" + bestScoreKey, _bestScore);
             }
 		}
 	}
@@ -167,7 +167,7 @@ public class GDEOptionData : IGDEData
             if( _playCount != value )
             {
                 _playCount = value;
-                GDEDataManager.SetInt(ox + "_" + playCountKey, _playCount);
+                GDEDataManager.SetInt(recordKey + "_" + playCountKey, _playCount);
             }
 		}
 	}
@@ -186,7 +186,7 @@ public class GDEOptionData : IGDEData
             if( _deviceID != value )
             {
                 _deviceID = value;
-                GDEDataManager.SetString(ox + "_" + deviceIDKey, _deviceID);
+                GDEDataManager.SetString(recordKey + "_" + deviceIDKey, _deviceID);
             }
 		}
 	}
@@ -203,7 +203,7 @@ public class GDEOptionData : IGDEData
             if( _language != value )
             {
                 _language = value;
-                GDEDataManager.SetString(ox + "_" + languageKey, _language);
+                GDEDataManager.SetString(recordKey + "_" + languageKey, _language);
             }
 		}
 	}
@@ -220,7 +220,7 @@ public class GDEOptionData : IGDEData
             if( _lastFreeGiftTime != value )
             {
                 _lastFreeGiftTime = value;
-                GDEDataManager.SetString(ox + "_" + lastFreeGiftTimeKey, _lastFreeGiftTime);
+                GDEDataManager.SetString(recordKey + "_" + lastFreeGiftTimeKey, _lastFreeGiftTime);
             }
 		}
 	}
@@ -237,7 +237,7 @@ public class GDEOptionData : IGDEData
             if( _lastDailyGiftTime != value )
             {
                 _lastDailyGiftTime = value;
-                GDEDataManager.SetString(ox + "_" + lastDailyGiftTimeKey, _lastDailyGiftTime);
+                GDEDataManager.SetString(recordKey + "_" + lastDailyGiftTimeKey, _lastDailyGiftTime);
             }
 		}
 	}
@@ -254,7 +254,7 @@ public class GDEOptionData : IGDEData
             if( _curCharKey != value )
             {
                 _curCharKey = value;
-                GDEDataManager.SetString(ox + "_" + curCharKeyKey, _curCharKey);
+                GDEDataManager.SetString(recordKey + "_" + curCharKeyKey, _curCharKey);
             }
 		}
 	}
@@ -268,7 +268,7 @@ public class GDEOptionData : IGDEData
 	/// </summary>
 	public override void LoadFromDict( string dataKey, System.Collections.Generic.Dictionary<string, System.Object> dict) 
 	{
-		ox = dataKey;
+		recordKey = dataKey;
 		// With no defaults dictionary, only saved values are read. Each field with no saved entry
 		// keeps whatever value it already had.
 		if (dict == null) 
@@ -300,20 +300,20 @@ public class GDEOptionData : IGDEData
 	/// </summary>
 	public override void LoadFromSavedData(string dataKey)
 	{
-		ox = dataKey;
-		_isCampaign = GDEDataManager.GetBool(ox + "_" + isCampaignKey, _isCampaign);
-		_isMute = GDEDataManager.GetBool(ox + "_" + isMuteKey, _isMute);
-		_isWriteReview = GDEDataManager.GetBool(ox + "_" + isWriteReviewKey, _isWriteReview);
-		_isCrossPromoJumpu = GDEDataManager.GetBool(ox + "_" + isCrossPromoJumpuKey, _isCrossPromoJumpu);
-		_isCrossPromoCheesy = GDEDataManager.GetBool(ox + "_" + isCrossPromoCheesyKey, _isCrossPromoCheesy);
-		_beginnerProgress = GDEDataManager.GetInt(ox + "_" + beginnerProgressKey, _beginnerProgress);
-		_bestScore = GDEDataManager.GetInt(ox + "_" + bestScoreKey, _bestScore);
-		_playCount = GDEDataManager.GetInt(ox + "_" + playCountKey, _playCount);
-		_deviceID = GDEDataManager.GetString(ox + "_" + deviceIDKey, _deviceID);
-		_language = GDEDataManager.GetString(ox + "_" + languageKey, _language);
-		_lastFreeGiftTime = GDEDataManager.GetString(ox + "_" + lastFreeGiftTimeKey, _lastFreeGiftTime);
-		_lastDailyGiftTime = GDEDataManager.GetString(ox + "_" + lastDailyGiftTimeKey, _lastDailyGiftTime);
-		_curCharKey = GDEDataManager.GetString(ox + "_" + curCharKeyKey, _curCharKey);
+		recordKey = dataKey;
+		_isCampaign = GDEDataManager.GetBool(recordKey + "_" + isCampaignKey, _isCampaign);
+		_isMute = GDEDataManager.GetBool(recordKey + "_" + isMuteKey, _isMute);
+		_isWriteReview = GDEDataManager.GetBool(recordKey + "_" + isWriteReviewKey, _isWriteReview);
+		_isCrossPromoJumpu = GDEDataManager.GetBool(recordKey + "_" + isCrossPromoJumpuKey, _isCrossPromoJumpu);
+		_isCrossPromoCheesy = GDEDataManager.GetBool(recordKey + "_" + isCrossPromoCheesyKey, _isCrossPromoCheesy);
+		_beginnerProgress = GDEDataManager.GetInt(recordKey + "_" + beginnerProgressKey, _beginnerProgress);
+		_bestScore = GDEDataManager.GetInt(recordKey + "_" + bestScoreKey, _bestScore);
+		_playCount = GDEDataManager.GetInt(recordKey + "_" + playCountKey, _playCount);
+		_deviceID = GDEDataManager.GetString(recordKey + "_" + deviceIDKey, _deviceID);
+		_language = GDEDataManager.GetString(recordKey + "_" + languageKey, _language);
+		_lastFreeGiftTime = GDEDataManager.GetString(recordKey + "_" + lastFreeGiftTimeKey, _lastFreeGiftTime);
+		_lastDailyGiftTime = GDEDataManager.GetString(recordKey + "_" + lastDailyGiftTimeKey, _lastDailyGiftTime);
+		_curCharKey = GDEDataManager.GetString(recordKey + "_" + curCharKeyKey, _curCharKey);
 	}
 	
 	/// <summary>
@@ -322,93 +322,93 @@ public class GDEOptionData : IGDEData
 	/// </summary>
 	public void Reset_isCampaign()
 	{
-		GDEDataManager.ResetToDefault(ox, isCampaignKey);
+		GDEDataManager.ResetToDefault(recordKey, isCampaignKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetBool( isCampaignKey, out _isCampaign);
 	}
 	public void Reset_isMute()
 	{
-		GDEDataManager.ResetToDefault(ox, isMuteKey);
+		GDEDataManager.ResetToDefault(recordKey, isMuteKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetBool( isMuteKey, out _isMute);
 	}
 	public void Reset_isWriteReview()
 	{
-		GDEDataManager.ResetToDefault(ox, isWriteReviewKey);
+		GDEDataManager.ResetToDefault(recordKey, isWriteReviewKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetBool( isWriteReviewKey, out _isWriteReview);
 	}
 	public void Reset_isCrossPromoJumpu()
 	{
-		GDEDataManager.ResetToDefault(ox, isCrossPromoJumpuKey);
+		GDEDataManager.ResetToDefault(recordKey, isCrossPromoJumpuKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetBool( isCrossPromoJumpuKey, out _isCrossPromoJumpu);
 	}
 	public void Reset_isCrossPromoCheesy()
 	{
-		GDEDataManager.ResetToDefault(ox, isCrossPromoCheesyKey);
+		GDEDataManager.ResetToDefault(recordKey, isCrossPromoCheesyKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetBool( isCrossPromoCheesyKey, out _isCrossPromoCheesy);
 	}
 	public void Reset_beginnerProgress()
 	{
-		GDEDataManager.ResetToDefault(ox, beginnerProgressKey);
+		GDEDataManager.ResetToDefault(recordKey, beginnerProgressKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetInt( beginnerProgressKey, out _beginnerProgress);
 	}
 	public void Reset_bestScore()
 	{
-		GDEDataManager.ResetToDefault(ox, bestScoreKey);
+		GDEDataManager.ResetToDefault(recordKey, bestScoreKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetInt( bestScoreKey, out _bestScore);
 	}
 	public void Reset_playCount()
 	{
-		GDEDataManager.ResetToDefault(ox, playCountKey);
+		GDEDataManager.ResetToDefault(recordKey, playCountKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetInt( playCountKey, out _playCount);
 	}
 	public void Reset_deviceID()
 	{
-		GDEDataManager.ResetToDefault(ox, deviceIDKey);
+		GDEDataManager.ResetToDefault(recordKey, deviceIDKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetString( deviceIDKey, out _deviceID);
 	}
 	public void Reset_language()
 	{
-		GDEDataManager.ResetToDefault(ox, languageKey);
+		GDEDataManager.ResetToDefault(recordKey, languageKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetString( languageKey, out _language);
 	}
 	public void Reset_lastFreeGiftTime()
 	{
-		GDEDataManager.ResetToDefault(ox, lastFreeGiftTimeKey);
+		GDEDataManager.ResetToDefault(recordKey, lastFreeGiftTimeKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetString( lastFreeGiftTimeKey, out _lastFreeGiftTime);
 	}
 	public void Reset_lastDailyGiftTime()
 	{
-		GDEDataManager.ResetToDefault(ox, lastDailyGiftTimeKey);
+		GDEDataManager.ResetToDefault(recordKey, lastDailyGiftTimeKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetString( lastDailyGiftTimeKey, out _lastDailyGiftTime);
 	}
 	public void Reset_curCharKey()
 	{
-		GDEDataManager.ResetToDefault(ox, curCharKeyKey);
+		GDEDataManager.ResetToDefault(recordKey, curCharKeyKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetString( curCharKeyKey, out _curCharKey);
 	}
 	/// <summary>
@@ -417,24 +417,24 @@ public class GDEOptionData : IGDEData
 	/// </summary>
 	public void ResetAll()
 	{
-		GDEDataManager.ResetToDefault(ox, isCampaignKey);
-		GDEDataManager.ResetToDefault(ox, deviceIDKey);
-		GDEDataManager.ResetToDefault(ox, languageKey);
-		GDEDataManager.ResetToDefault(ox, isMuteKey);
-		GDEDataManager.ResetToDefault(ox, isWriteReviewKey);
-		GDEDataManager.ResetToDefault(ox, lastFreeGiftTimeKey);
-		GDEDataManager.ResetToDefault(ox, lastDailyGiftTimeKey);
-		GDEDataManager.ResetToDefault(ox, beginnerProgressKey);
-		GDEDataManager.ResetToDefault(ox, curCharKeyKey);
-		GDEDataManager.ResetToDefault(ox, bestScoreKey);
-		GDEDataManager.ResetToDefault(ox, playCountKey);
-		GDEDataManager.ResetToDefault(ox, isCrossPromoJumpuKey);
-		GDEDataManager.ResetToDefault(ox, isCrossPromoCheesyKey);
+		GDEDataManager.ResetToDefault(recordKey, isCampaignKey);
+		GDEDataManager.ResetToDefault(recordKey, deviceIDKey);
+		GDEDataManager.ResetToDefault(recordKey, languageKey);
+		GDEDataManager.ResetToDefault(recordKey, isMuteKey);
+		GDEDataManager.ResetToDefault(recordKey, isWriteReviewKey);
+		GDEDataManager.ResetToDefault(recordKey, lastFreeGiftTimeKey);
+		GDEDataManager.ResetToDefault(recordKey, lastDailyGiftTimeKey);
+		GDEDataManager.ResetToDefault(recordKey, beginnerProgressKey);
+		GDEDataManager.ResetToDefault(recordKey, curCharKeyKey);
+		GDEDataManager.ResetToDefault(recordKey, bestScoreKey);
+		GDEDataManager.ResetToDefault(recordKey, playCountKey);
+		GDEDataManager.ResetToDefault(recordKey, isCrossPromoJumpuKey);
+		GDEDataManager.ResetToDefault(recordKey, isCrossPromoCheesyKey);
 		// Reloading through LoadFromDict takes defaults first and then any saved entry that still
 		// exists after the resets.
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
-		LoadFromDict(ox, dict);
+		GDEDataManager.Get(recordKey, out dict);
+		LoadFromDict(recordKey, dict);
 	}
 }
 }

@@ -8,11 +8,11 @@ public class GDEStringData : IGDEData
 {
 	public GDEStringData()
 	{
-		ox = string.Empty;
+		recordKey = string.Empty;
 	}
 	public GDEStringData(string key)
 	{
-		ox = key;
+		recordKey = key;
 	}
 
 	private static string KoreanKey  = "Korean";
@@ -30,7 +30,7 @@ public class GDEStringData : IGDEData
             if( _Korean != value )
             {
                 _Korean = value;
-                GDEDataManager.SetString(ox + "_" + KoreanKey, _Korean);
+                GDEDataManager.SetString(recordKey + "_" + KoreanKey, _Korean);
             }
 		}
 	}
@@ -47,7 +47,7 @@ public class GDEStringData : IGDEData
             if( _English != value )
             {
                 _English = value;
-                GDEDataManager.SetString(ox + "_" + EnglishKey, _English);
+                GDEDataManager.SetString(recordKey + "_" + EnglishKey, _English);
             }
 		}
 	}
@@ -60,7 +60,7 @@ public class GDEStringData : IGDEData
 	/// </summary>
 	public override void LoadFromDict( string dataKey, System.Collections.Generic.Dictionary<string, System.Object> dict) 
 	{
-		ox = dataKey;
+		recordKey = dataKey;
 		if (dict == null) 
 		{
 			LoadFromSavedData (dataKey);
@@ -75,9 +75,9 @@ public class GDEStringData : IGDEData
 
 	public override void LoadFromSavedData(string dataKey)
 	{
-		ox = dataKey;
-		_Korean = GDEDataManager.GetString(ox + "_" + KoreanKey, _Korean);
-		_English = GDEDataManager.GetString(ox + "_" + EnglishKey, _English);
+		recordKey = dataKey;
+		_Korean = GDEDataManager.GetString(recordKey + "_" + KoreanKey, _Korean);
+		_English = GDEDataManager.GetString(recordKey + "_" + EnglishKey, _English);
 	}
 	
 	/// <summary>
@@ -85,25 +85,25 @@ public class GDEStringData : IGDEData
 	/// </summary>
 	public void Reset_Korean()
 	{
-		GDEDataManager.ResetToDefault(ox, KoreanKey);
+		GDEDataManager.ResetToDefault(recordKey, KoreanKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetString( KoreanKey, out _Korean);
 	}
 	public void Reset_English()
 	{
-		GDEDataManager.ResetToDefault(ox, EnglishKey);
+		GDEDataManager.ResetToDefault(recordKey, EnglishKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
+		GDEDataManager.Get(recordKey, out dict);
 		dict.TryGetString( EnglishKey, out _English);
 	}
 	public void ResetAll()
 	{
-		GDEDataManager.ResetToDefault(ox, KoreanKey);
-		GDEDataManager.ResetToDefault(ox, EnglishKey);
+		GDEDataManager.ResetToDefault(recordKey, KoreanKey);
+		GDEDataManager.ResetToDefault(recordKey, EnglishKey);
 		System.Collections.Generic.Dictionary<string, System.Object> dict;
-		GDEDataManager.Get(ox, out dict);
-		LoadFromDict(ox, dict);
+		GDEDataManager.Get(recordKey, out dict);
+		LoadFromDict(recordKey, dict);
 	}
 }
 }

@@ -225,13 +225,13 @@ namespace Polo
 					// range. The horizontal limit shrinks by |offAngleH|. A negative vertical
 					// offset widens the lower limit, a positive one narrows the upper limit, and
 					// every limit floors at 0.
-					Vector3 setefaultLookTarget = (headNub.transform.position - vHeadPosAverage).normalized;
-					Vector3 realSetefaultLookTargetDir = (invRootQuat * setefaultLookTarget);
-					offAngleH = AngleAroundAxis(currentBendSegment.referenceDefaultLookDir, realSetefaultLookTargetDir, currentBendSegment.referenceDefaultUpDir);
+					Vector3 defaultLookTarget = (headNub.transform.position - vHeadPosAverage).normalized;
+					Vector3 realDefaultLookTargetDir = (invRootQuat * defaultLookTarget);
+					offAngleH = AngleAroundAxis(currentBendSegment.referenceDefaultLookDir, realDefaultLookTargetDir, currentBendSegment.referenceDefaultUpDir);
 					
-					Vector3 tangentDefaultVector = Vector3.Cross(currentBendSegment.referenceDefaultUpDir, realSetefaultLookTargetDir);
-					Vector3 defaultTargetDirVerticalize = realSetefaultLookTargetDir - Vector3.Project(realSetefaultLookTargetDir, currentBendSegment.referenceDefaultUpDir);
-					offAngleV = AngleAroundAxis(defaultTargetDirVerticalize, realSetefaultLookTargetDir, tangentDefaultVector);
+					Vector3 tangentDefaultVector = Vector3.Cross(currentBendSegment.referenceDefaultUpDir, realDefaultLookTargetDir);
+					Vector3 defaultTargetDirVerticalize = realDefaultLookTargetDir - Vector3.Project(realDefaultLookTargetDir, currentBendSegment.referenceDefaultUpDir);
+					offAngleV = AngleAroundAxis(defaultTargetDirVerticalize, realDefaultLookTargetDir, tangentDefaultVector);
 
 					float tMaxAngleH = currentBendSegment.maxBendingAngleH - Mathf.Abs(offAngleH);
 					float tMaxAngleV = currentBendSegment.maxBendingAngleV;
