@@ -7,7 +7,7 @@ namespace Falling
 {
     public class GameData : Singleton<GameData>
     {
-        public GDECharData[] charInfo = new GDECharData[28];
+        public GDECharData[] charInfo = new GDECharData[(int)CharKey.CHAR_KEY_MAX];
         public GDEOptionData optionData;
         public bool IsLoaded = false;
         
@@ -36,7 +36,7 @@ namespace Falling
                 }
             }
             
-            for (int i = 0; i < 28; ++i) 
+            for (int i = 0; i < (int)CharKey.CHAR_KEY_MAX; ++i) 
             {
                 CharKey tCharKey = (CharKey)i;
                 string sKey = tCharKey.ToString();
@@ -158,7 +158,7 @@ namespace Falling
             Int64 now = DateTime.Now.Ticks;
             Int64 last = Int64.Parse(optionData.lastFreeGiftTime);
             Int64 next = last + FREE_GIFT_TIME;
-            Int64 remain = (next - now)/10000000; // Sec
+            Int64 remain = (next - now)/TimeSpan.TicksPerSecond; // Sec
             
             return remain;
         }
@@ -168,7 +168,7 @@ namespace Falling
             Int64 now = DateTime.Now.Ticks;
             Int64 last = Int64.Parse(optionData.lastDailyGiftTime);
             Int64 next = last + MOVIE_GIFT_TIME;
-            Int64 remain = (next - now)/10000000; // Sec
+            Int64 remain = (next - now)/TimeSpan.TicksPerSecond; // Sec
             
             if(remain < 1)
                 return true;

@@ -195,7 +195,7 @@ namespace Falling
 		
 		public void OnButtonLeatherboard()
 		{
-			Singleton<GooglePlayManager>.Instance.SendScore( (long) BestScore);
+			Singleton<GooglePlayManager>.Instance.SendScore(BestScore);
 		}
 		
 		public void OnButtonAchievement()

@@ -101,7 +101,7 @@ namespace Falling
 			// AddBlock decrements before use, so the first row sits at y = -8; with 20 iterations
 			// the rows run from -8 down to -27.
 			this.curIdx = -7;
-			for (int i = 0; i < (BLOCK_AREA_X + BLOCK_AREA_Z) / 2 + LOOK_DEPTH / 2; ++i)
+			for (int i = 0; i < LOOK_DEPTH * 2; ++i)
 				this.AddBlock(new Vector3(0f, 0f, 0f));
 
 		}

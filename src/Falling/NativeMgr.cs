@@ -10,8 +10,6 @@ namespace Falling
 	/// </summary>
 	public class NativeMgr : Polo.Singleton<NativeMgr>
 	{
-		private static Dictionary<string, int> uf;
-		
 		public AndroidDialogAndToastBinding AndroidDialog { get; private set; }
 
 		protected override void Awake ()

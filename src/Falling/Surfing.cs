@@ -296,7 +296,7 @@ namespace Falling
 		{
 			if (col.tag == Tags.Exploder.ToString())
 			{
-				Ray ray; ray = new Ray();
+				Ray ray = new Ray();
 				// Casts from last frame's position along the movement to find the surface that was
 				// hit; if the ray misses, the closest bounds point stands in for it.
 				ray.origin = lastPos ;
@@ -443,7 +443,7 @@ namespace Falling
 			Vector3 force = (crashDir + new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 2f), UnityEngine.Random.Range(0f, 1f))) * UnityEngine.Random.Range(150f, 250f);
 
 			rigidbody.constraints = RigidbodyConstraints.None;
-			rigidbody.AddForce(force * 1f);
+			rigidbody.AddForce(force);
 			rigidbody.AddTorque(force * 10f);
 			rigidbody.useGravity = true;
 
@@ -452,7 +452,7 @@ namespace Falling
 			// The collider is turned off so the falling body cannot trigger further hits.
 			boxCollider.enabled = false;
 
-			Singleton<Camera>.Instance.Shake(0.8f, 0.01f, INCREASE_SPEED);
+			Singleton<Camera>.Instance.Shake(0.8f, 0.01f, 0.1f);
 			Singleton<MapEngine>.Instance.FadeOutBlocks();
 
 			Singleton<Sound>.Instance.PlayOnce(clipCrashBig, 1f);
@@ -566,7 +566,7 @@ namespace Falling
 			rigidbody.AddForce(force);
 			rigidbody.AddTorque(force * 5f);
 
-			Singleton<Camera>.Instance.Shake(0.4f, 0.01f, INCREASE_SPEED);
+			Singleton<Camera>.Instance.Shake(0.4f, 0.01f, 0.1f);
 			Singleton<Sound>.Instance.PlayOnce(clipCrashSmall, 1f);
 
 			Singleton<Effect>.Instance.ShowEffect(effSturn);

@@ -111,7 +111,7 @@ namespace Falling
 			// Characters load only after the show animation ends, so the scroller gets its objects
 			// once the panel is in place.
 			LoadChars();
-			scr.Create(myCharObjs, 2.0f, 65.0f, 0.015f, "SFX/select_ch", "CharacterSelect", Util.ToColor(56, 56, 56, 255), "UI/new", icons, new Vector3(0.0f, -0.5f, 0.0f), rotates, 6.0f, CHAR_WIDE, 1);
+			scr.Create(myCharObjs, 2.0f, 65.0f, 0.015f, "SFX/select_ch", "CharacterSelect", Util.ToColor(56, 56, 56, 255), "UI/new", icons, new Vector3(0.0f, -0.5f, 0.0f), rotates, 6.0f, 40.0f, 1);
 			// Removed first so the handler is added once however often the screen is shown.
 			scr.charChangedCallback -= OnChangeSelected;
 			scr.charChangedCallback += OnChangeSelected;
@@ -249,8 +249,6 @@ namespace Falling
 			myCharObjs = new GameObject[myChars.Length];
 			rotates = new bool[myChars.Length];
 			icons = new bool[myChars.Length];
-
-			Color tColor = new Color(0.2f, 0.2f, 0.2f);
 
 			for(int i = 0; i < myChars.Length; i++) {
 				GameObject go = Singleton<Resource>.Instance.LoadInstance<GameObject>("Char/" + myChars[i].key);

@@ -138,7 +138,6 @@ namespace Polo
 			elems = elements;
 			auSfx = Singleton<Resource>.Instance.Load<AudioClip>(sfxPath);
 			elemWidth = elementWidth;
-			elems = elements;
 
 			rotates = bRotate;
 
@@ -398,7 +397,7 @@ namespace Polo
 			{
 				if (icons[i])
 				{
-					float s = elems[i].transform.localScale.x / 1.0f;
+					float s = elems[i].transform.localScale.x;
 					// Half the texture size, scaled by screen and element scale. A 128 px icon at
 					// weight 1.40625 and scale 1.04 is about 93.6 px.
 					float iconW = imgIcon.width * ScreenWeight * 0.5f * s;
